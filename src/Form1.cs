@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Reflection;
 
 using System.IO;
-using com.privavo.cashare.client.standard.sdk.QRCode;
 using System.Web;
 using System.Runtime.InteropServices;
 
