@@ -12,12 +12,12 @@ csharp -e "Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(@\"CAShareDetectIns
 
 stop()
 {
-    [ -n "${platform:-}" ] && kill "$platform" 2>/dev/null
+    pkill -f "stubs/Platform/bin/Debug/net10.0/Platform" || true
     pkill -f "CAShareDetectInstallTool://" || true
 }
 stop
 trap stop EXIT
-stubs/Platform/bin/Debug/net10.0/Platform & platform=$!
+stubs/Platform/bin/Debug/net10.0/Platform &
 for i in $(seq 50); do (echo > /dev/tcp/127.0.0.1/18561) 2>/dev/null && break; sleep 0.2; done
 
 xvfb-run -a dotnet test tests/Security.Tests

@@ -121,13 +121,16 @@ namespace demo.Tests
         }
 
         [Fact]
-        public void WrongClientSecretIsRefused()
+        public void WrongClientSecretOrNoPlatformGivesFalse()
         {
             QRInfo qrInfo = new QRInfo();
             qrInfo.m_commonParam.fClientSecret = "wrong";
-
             Assert.False(qrInfo.generateLoginQRCode());
             Assert.Equal("401", qrInfo.m_responeInfo.code);
+
+            qrInfo = new QRInfo();
+            qrInfo.m_commonParam.fServiceUrl = "http://127.0.0.1:1/api";
+            Assert.False(qrInfo.generateLoginQRCode());
         }
     }
 }

@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -41,15 +42,11 @@ namespace demo.Tests
             Form1.ActionFile();
 
             JToken job = loggedJob(source)["keyParameter"];
-            Assert.Equal("signed.pdf", (string)job["document"]["signatureFileName"]);
-            Assert.Equal(dir, (string)job["document"]["signatureFileSavePath"]);
-            Assert.Equal("pdf", (string)job["document"]["awaitingSignatureFileType"]);
+            Assert.Equal("{\"awaitingSignatureFilePath\":\"" + source + "\",\"awaitingSignatureFileName\":\"doc.pdf\",\"awaitingSignatureFileType\":\"pdf\","
+                + "\"signatureFileSavePath\":\"" + dir + "\",\"signatureFileName\":\"signed.pdf\"}", job["document"].ToString(Formatting.None));
             Assert.Equal("http://127.0.0.1:1/back", (string)job["tradingSystemConfig"]["callbackRequestUrl"]);
-            Assert.Equal("P1", (string)job["caShareComponentConfig"]["tradingSystemCode"]);
-            Assert.Equal("http://127.0.0.1:1/sign", (string)job["caShareComponentConfig"]["serviceUrl"]);
-            Assert.Equal("id1", (string)job["caShareComponentConfig"]["clientId"]);
-            Assert.Equal("secret1", (string)job["caShareComponentConfig"]["clientSecret"]);
-            Assert.Equal("sig1", (string)job["caShareComponentConfig"]["signatureSecret"]);
+            Assert.Equal("{\"tradingSystemCode\":\"P1\",\"serviceUrl\":\"http://127.0.0.1:1/sign\",\"clientId\":\"id1\",\"clientSecret\":\"secret1\","
+                + "\"signatureSecret\":\"sig1\"}", job["caShareComponentConfig"].ToString(Formatting.None));
             Assert.True(Stands.WaitFor(() => File.Exists(Path.Combine(dir, "signed.pdf"))));
         }
 
@@ -70,13 +67,9 @@ namespace demo.Tests
 
                 JToken job = loggedJob(source)["keyParameter"];
                 Assert.Equal("docx", (string)job["document"]["awaitingSignatureFileType"]);
-                Assert.Equal("form-signed.docx", (string)job["document"]["signatureFileName"]);
                 Assert.Equal("http://127.0.0.1:18561/callback", (string)job["tradingSystemConfig"]["callbackRequestUrl"]);
-                Assert.Equal("DEMO", (string)job["caShareComponentConfig"]["tradingSystemCode"]);
-                Assert.Equal(Stands.ServiceUrl, (string)job["caShareComponentConfig"]["serviceUrl"]);
-                Assert.Equal("demo-client", (string)job["caShareComponentConfig"]["clientId"]);
-                Assert.Equal("demo-secret", (string)job["caShareComponentConfig"]["clientSecret"]);
-                Assert.Equal("demo-signature-secret", (string)job["caShareComponentConfig"]["signatureSecret"]);
+                Assert.Equal("{\"tradingSystemCode\":\"DEMO\",\"serviceUrl\":\"" + Stands.ServiceUrl + "\",\"clientId\":\"demo-client\","
+                    + "\"clientSecret\":\"demo-secret\",\"signatureSecret\":\"demo-signature-secret\"}", job["caShareComponentConfig"].ToString(Formatting.None));
                 Assert.True(Stands.WaitFor(() => File.Exists(Path.Combine(dir, "form-signed.docx"))));
             }
         }
