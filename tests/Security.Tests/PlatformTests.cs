@@ -55,26 +55,29 @@ namespace demo.Tests
         }
 
         [Fact]
-        public void LoginCodeThroughAuthorisationGivesTheUsersDetails()
+        public void LoginCodeThroughAuthorisationFillsTheCATab()
         {
-            QRInfo qrInfo = new QRInfo();
-            Assert.True(qrInfo.generateLoginQRCode());
-            string tid = qrInfo.m_QRCodeInfo.tid;
-            Assert.True(qrInfo.queryQRCodeScannedStatus(tid));
-            Assert.Equal(GlobalConstants.SWEEPState_NoScan, qrInfo.m_scanResult.scannedStatus);
-            Assert.False(qrInfo.getUserAuthInfo(tid));
+            using (Form1 form = Stands.NewForm())
+            {
+                Stands.Invoke(form, "btn_login_Click");
+                QRInfo qrInfo = (QRInfo)Stands.Field(form, "m_QRInfo");
+                string tid = qrInfo.m_QRCodeInfo.tid;
+                Assert.Equal(GlobalConstants.SWEEPState_NoScan, form.queryQRCodeScannedStatus(tid));
+                Assert.False(qrInfo.getUserAuthInfo(tid));
 
-            scan(qrInfo.m_QRCodeInfo.qrCodeJumpUrl);
+                scan(qrInfo.m_QRCodeInfo.qrCodeJumpUrl);
+                Assert.Equal(GlobalConstants.SWEEPState_Authorized, form.queryQRCodeScannedStatus(tid));
+                Stands.Invoke(form, "btn_caData_Click");
 
-            Assert.True(qrInfo.queryQRCodeScannedStatus(tid));
-            Assert.Equal(GlobalConstants.SWEEPState_Authorized, qrInfo.m_scanResult.scannedStatus);
-            Assert.True(qrInfo.getUserAuthInfo(tid));
-            JObject user = JObject.Parse(File.ReadAllText(Path.Combine(m_data, "user.json")));
-            Assert.Equal(tid, qrInfo.m_authInfo.tid);
-            Assert.Equal((string)user["personalName"], qrInfo.m_authInfo.personalName);
-            Assert.Equal((string)user["orgName"], qrInfo.m_authInfo.orgName);
-            Assert.Equal("00", qrInfo.m_authInfo.publicKeyAlgorithm);
-            Assert.NotEmpty(qrInfo.m_authInfo.signatureCert);
+                JObject user = JObject.Parse(File.ReadAllText(Path.Combine(m_data, "user.json")));
+                string[] lines = ((TextBox)Stands.Field(form, "txt_authInfo")).Lines;
+                Assert.Equal("tid:" + tid, lines[1]);
+                Assert.Equal((string)user["orgName"], lines[6]);
+                Assert.Equal((string)user["personalName"], lines[8]);
+                Assert.Equal(qrInfo.m_authInfo.signatureCert, lines[9]);
+                Assert.Equal("00", lines[10]);
+                Assert.Equal((string)user["caOrgCode"], lines[14]);
+            }
         }
 
         [Fact]
