@@ -31,10 +31,13 @@ namespace demo
         {
             // The base64 text must decode to an image format GDI+ can read, or FromBase64String or
             // FromStream throws on the UI thread.
-            Image qrCodeImage = Image.FromStream(new MemoryStream(Convert.FromBase64String(qrCodeImageBase64)));
-            // The decoded image is scaled to a fixed 170 by 170 bitmap; the panel then stretches
-            // it, so a larger panel only enlarges those pixels.
-            return new Bitmap(qrCodeImage, 170, 170);
+            using (MemoryStream stream = new MemoryStream(Convert.FromBase64String(qrCodeImageBase64)))
+            using (Image qrCodeImage = Image.FromStream(stream))
+            {
+                // The decoded image is scaled to a fixed 170 by 170 bitmap; the panel then
+                // stretches it, so a larger panel only enlarges those pixels.
+                return new Bitmap(qrCodeImage, 170, 170);
+            }
         }
                 
         /// <summary>
@@ -224,7 +227,9 @@ namespace demo
             if (m_QRInfo.m_responeInfo.code == "200")
             {
                 m_tid = m_QRInfo.m_QRCodeInfo.tid;
+                Image oldImage = panel1.BackgroundImage;
                 panel1.BackgroundImage = Base64StringToImage(m_QRInfo.m_QRCodeInfo.qrCodeImageBase64);
+                oldImage?.Dispose();
                 panel1.BackgroundImageLayout = ImageLayout.Stretch;
                 timer1.Interval = 4000;
                 // Both handlers are removed before one is attached, so repeated clicks never stack
@@ -289,7 +294,9 @@ namespace demo
                     m_tid = m_QRInfo.m_QRCodeInfo.tid;
                     lbl_QrCodeShowText.Text = m_QRInfo.m_QRCodeInfo.qrCodeShowText;
                     lbl_hint2.Text = m_QRInfo.m_QRCodeInfo.qrCodeJumpUrl;
+                    Image oldImage = panel1.BackgroundImage;
                     panel1.BackgroundImage = Base64StringToImage(m_QRInfo.m_QRCodeInfo.qrCodeImageBase64);
+                    oldImage?.Dispose();
                     panel1.BackgroundImageLayout = ImageLayout.Stretch;
                     timer1.Interval = 4000;
                     timer1.Tick -= getQRCodeStatus;

@@ -216,22 +216,31 @@ namespace demo
             //启动客户端服务
             string key = "CAShareDetectInstallTool";
             // Reads the launch command registered for the CAShareDetectInstallTool URL scheme.
-            // Throws if the scheme is not registered.
-            RegistryKey regKey = Registry.ClassesRoot.OpenSubKey(key + "\\shell\\open\\command", false);
-            // The registered command ends with the quoted "%1" placeholder. It is removed to leave
-            // the executable path.
-            string appPath = regKey.GetValue("").ToString().Replace("\"%1\"", "").Trim();
-            Process process = new Process();
-            process.StartInfo.UseShellExecute = false;
-            process.StartInfo.RedirectStandardOutput = true;
-            process.StartInfo.RedirectStandardInput = true;
-            process.StartInfo.CreateNoWindow = true;
-            // The client is started with its own scheme URL, asking it to run the websocket mode
-            // with flag 0.
-            process.StartInfo.Arguments = $"{key}://websocket?flag=0";
-            process.StartInfo.FileName = appPath;
-            process.Start();
-            Task.Delay(TimeSpan.FromSeconds(2));
+            // Nothing is started if the scheme is not registered.
+            string appPath;
+            using (RegistryKey regKey = Registry.ClassesRoot.OpenSubKey(key + "\\shell\\open\\command", false))
+            {
+                if (regKey == null)
+                {
+                    return;
+                }
+                // The registered command ends with the quoted "%1" placeholder. It is removed to
+                // leave the executable path.
+                appPath = regKey.GetValue("").ToString().Replace("\"%1\"", "").Trim();
+            }
+            using (Process process = new Process())
+            {
+                process.StartInfo.UseShellExecute = false;
+                process.StartInfo.RedirectStandardOutput = true;
+                process.StartInfo.RedirectStandardInput = true;
+                process.StartInfo.CreateNoWindow = true;
+                // The client is started with its own scheme URL, asking it to run the websocket mode
+                // with flag 0.
+                process.StartInfo.Arguments = $"{key}://websocket?flag=0";
+                process.StartInfo.FileName = appPath;
+                process.Start();
+            }
+            Task.Delay(TimeSpan.FromSeconds(2)).Wait();
         }
 
 
@@ -245,17 +254,19 @@ namespace demo
             {
                 // A null buildParam throws here and is caught below, so nothing is sent.
                 string msg = buildParam.getJson();
-                var _webSocket = new ClientWebSocket();
-                var _cancellation = new CancellationToken();
-                // Must match the port the local client listens on.
-                var url = "ws://localhost:12345";
-                await _webSocket.ConnectAsync(new Uri(url), _cancellation);
+                using (var _webSocket = new ClientWebSocket())
+                {
+                    var _cancellation = new CancellationToken();
+                    // Must match the port the local client listens on.
+                    var url = "ws://localhost:12345";
+                    await _webSocket.ConnectAsync(new Uri(url), _cancellation);
 
-                var sendBytes = Encoding.UTF8.GetBytes(msg);
+                    var sendBytes = Encoding.UTF8.GetBytes(msg);
 
-                await _webSocket.SendAsync(new ArraySegment<byte>(sendBytes), WebSocketMessageType.Text, true, _cancellation);
-                // Closes right after sending, so no reply from the client is read here.
-                await _webSocket.CloseAsync(WebSocketCloseStatus.NormalClosure, "Done", _cancellation);
+                    await _webSocket.SendAsync(new ArraySegment<byte>(sendBytes), WebSocketMessageType.Text, true, _cancellation);
+                    // Closes right after sending, so no reply from the client is read here.
+                    await _webSocket.CloseAsync(WebSocketCloseStatus.NormalClosure, "Done", _cancellation);
+                }
             }
             catch (Exception ex)
             {
@@ -316,7 +327,6 @@ namespace demo
 
                 using (var msRequest = new MemoryStream())
                 {
-                    msRequest.Write(bstart, 0, bstart.Length);
                     string format = "Content-Disposition: form-data; name=\"{0}\"" + "\r\n\r\n{1}" + "\r\n";
                     foreach (var item in dic.Keys)
                     {
@@ -348,8 +358,9 @@ namespace demo
             catch (WebException e)
             {
                 // With thowerEx false, the error response body is returned as the result so
-                // callers can inspect its code field.
-                if (thowerEx)
+                // callers can inspect its code field. Without a response there is no body, and
+                // the exception is thrown.
+                if (thowerEx || e.Response == null)
                 {
                     throw e;
                 }
@@ -598,8 +609,8 @@ namespace demo
 
 
         /// <summary>
-        /// Polls the decryption query. WebExceptions yield the error body here instead of being
-        /// thrown.
+        /// Polls the decryption query. WebExceptions that carry a response yield its error body
+        /// here instead of being thrown.
         /// </summary>
         public static PostReturn_GetDecryptInfo HtmlRequestForGetDecryptInfoDynamic()
         {

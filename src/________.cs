@@ -24,8 +24,12 @@ namespace demo
 
             String name = @"" + clientname + @"\shell\open\command";
             // Reads the handler's open command from HKEY_CLASSES_ROOT. If the protocol is not
-            // registered, OpenSubKey returns null and this line throws.
-            Object info = Registry.ClassesRoot.OpenSubKey(name, false).GetValue("");
+            // registered, nothing is started.
+            Object info = Registry.ClassesRoot.OpenSubKey(name, false)?.GetValue("");
+            if (info == null)
+            {
+                return;
+            }
             // Removes the "%1" placeholder so that only the executable path is left to use as
             // FileName.
             string value = info.ToString().Replace("\"%1\"", "").Trim();
@@ -57,18 +61,20 @@ namespace demo
                 var msg = buildParam.getJson();
                 Console.WriteLine(msg);
 
-                var _webSocket = new ClientWebSocket();
-                // A default CancellationToken can never be cancelled, so connect, send and close
-                // wait for as long as the socket takes.
-                var _cancellation = new CancellationToken();
-                string ip = "ws://localhost:12345";
-                await _webSocket.ConnectAsync(new Uri(ip), _cancellation);
-                var message = Encoding.UTF8.GetBytes(msg);
+                using (var _webSocket = new ClientWebSocket())
+                {
+                    // A default CancellationToken can never be cancelled, so connect, send and close
+                    // wait for as long as the socket takes.
+                    var _cancellation = new CancellationToken();
+                    string ip = "ws://localhost:12345";
+                    await _webSocket.ConnectAsync(new Uri(ip), _cancellation);
+                    var message = Encoding.UTF8.GetBytes(msg);
 
-                // The whole payload goes out as a single text frame. The socket is closed straight
-                // after, with no reply read.
-                await _webSocket.SendAsync(new ArraySegment<byte>(message), WebSocketMessageType.Text, endOfMessage: true, cancellationToken: _cancellation);
-                await _webSocket.CloseAsync(WebSocketCloseStatus.NormalClosure, statusDescription: "Done", cancellationToken: _cancellation);
+                    // The whole payload goes out as a single text frame. The socket is closed
+                    // straight after, with no reply read.
+                    await _webSocket.SendAsync(new ArraySegment<byte>(message), WebSocketMessageType.Text, endOfMessage: true, cancellationToken: _cancellation);
+                    await _webSocket.CloseAsync(WebSocketCloseStatus.NormalClosure, statusDescription: "Done", cancellationToken: _cancellation);
+                }
             }
             catch (Exception ex)
             {

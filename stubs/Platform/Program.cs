@@ -8,7 +8,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
-using System.Text.RegularExpressions;
+using Microsoft.AspNetCore.WebUtilities;
+using Microsoft.Net.Http.Headers;
 using Newtonsoft.Json.Linq;
 using Org.BouncyCastle.Asn1;
 using Org.BouncyCastle.Asn1.Cms;
@@ -110,9 +111,7 @@ namespace Platform
         /// </summary>
         private static string call(HttpListenerRequest ARequest)
         {
-            string body = new StreamReader(ARequest.InputStream, Encoding.UTF8).ReadToEnd();
-            Match field = Regex.Match(body, "name=\"?businessData\"?[^\r\n]*\r\n(?:[^\r\n]+\r\n)*\r\n(.*?)\r\n--", RegexOptions.Singleline);
-            string businessData = field.Success ? field.Groups[1].Value : "";
+            string businessData = formField(ARequest, "businessData");
             Func<string, string> header = name => ARequest.Headers[name] ?? "";
 
             string authorization = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(m_settings["clientId"] + ":" + m_settings["clientSecret"]));
@@ -179,6 +178,26 @@ namespace Platform
                 default:
                     return reply(404, "unknown service", null);
             }
+        }
+
+        /// <summary>
+        /// A field of the request's multipart form, read as an ASP.NET Core server reads it: a part
+        /// whose headers cannot be read is refused.
+        /// </summary>
+        private static string formField(HttpListenerRequest ARequest, string AName)
+        {
+            string boundary = HeaderUtilities.RemoveQuotes(MediaTypeHeaderValue.Parse(ARequest.ContentType).Boundary).Value;
+            MultipartReader reader = new MultipartReader(boundary, ARequest.InputStream);
+            for (MultipartSection section = reader.ReadNextSectionAsync().GetAwaiter().GetResult(); section != null;
+                section = reader.ReadNextSectionAsync().GetAwaiter().GetResult())
+            {
+                FormMultipartSection field = section.AsFormDataSection();
+                if (field != null && field.Name == AName)
+                {
+                    return field.GetValueAsync().GetAwaiter().GetResult();
+                }
+            }
+            return "";
         }
 
         private static bool authorised(JObject ACode, string AType)

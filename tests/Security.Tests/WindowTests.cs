@@ -75,6 +75,24 @@ namespace demo.Tests
         }
 
         [Fact]
+        public void ServiceInitWithoutTheToolRegisteredStartsNothing()
+        {
+            string command = Registry.ClassesRoot.OpenSubKey(@"CAShareDetectInstallTool\shell\open\command").GetValue("").ToString();
+            Registry.ClassesRoot.DeleteSubKeyTree("CAShareDetectInstallTool");
+            try
+            {
+                using (Form1 form = Stands.NewForm())
+                {
+                    Stands.Invoke(form, "btn_servicesInit_Click");
+                }
+            }
+            finally
+            {
+                Registry.ClassesRoot.CreateSubKey(@"CAShareDetectInstallTool\shell\open\command").SetValue("", command);
+            }
+        }
+
+        [Fact]
         public void UnreadableParameterFileAppendsResultCode1()
         {
             string dir = Stands.NewFolder();
