@@ -330,7 +330,7 @@ namespace demo
                     string format = "Content-Disposition: form-data; name=\"{0}\"" + "\r\n\r\n{1}" + "\r\n";
                     foreach (var item in dic.Keys)
                     {
-                        byte[] data = System.Text.Encoding.UTF8.GetBytes(string.Format(format, item.ToString(), dic[item].ToString()));
+                        byte[] data = Encoding.UTF8.GetBytes(string.Format(format, item, dic[item]));
                         msRequest.Write(bstart, 0, bstart.Length);
                         msRequest.Write(data, 0, data.Length);
                     }
@@ -349,7 +349,7 @@ namespace demo
                         {
                             using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
                             {
-                                return reader.ReadToEnd().ToString();
+                                return reader.ReadToEnd();
                             }
                         }
                     }
@@ -366,7 +366,7 @@ namespace demo
                 }
                 using (var reader = new StreamReader(e.Response.GetResponseStream(), Encoding.UTF8))
                 {
-                    return reader.ReadToEnd().ToString();
+                    return reader.ReadToEnd();
                 }
             }
 
@@ -441,13 +441,12 @@ namespace demo
                 // A new GUID on every read, so each access of this property gives a different
                 // JSON.
                 encryptedKeyData.encryptedKeyDataEnvelopeId = Guid.NewGuid().ToString().ToLower();
-                encryptedKeyData.caOrgCode = fsCaOrgCode; ; //ca机构编码
+                encryptedKeyData.caOrgCode = fsCaOrgCode; //ca机构编码
                 encryptedKeyData.encryptionCertSn = fsEncryptionCertSn; //加密用证书序列号(证书的sn码)
                 encryptedKeyData.encryptionKey = fsEncryptionKey; //待解密的 AESC 密钥（sm4 密钥
                 encryptedKeyData.publicKeyAlgorithm = fsPublicKeyAlgorithm; //公钥算法
                 postOn.encryptedKeyDataEnvelopeList.Add(encryptedKeyData);
-                var json = JsonConvert.SerializeObject(postOn);
-                return json;
+                return JsonConvert.SerializeObject(postOn);
             }
         }
 

@@ -22,7 +22,7 @@ namespace demo
 
             String clientname = "CAShareDetectInstallTool";
 
-            String name = @"" + clientname + @"\shell\open\command";
+            String name = clientname + @"\shell\open\command";
             // Reads the handler's open command from HKEY_CLASSES_ROOT. If the protocol is not
             // registered, nothing is started.
             Object info = Registry.ClassesRoot.OpenSubKey(name, false)?.GetValue("");
